@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Media;
 using System.Threading;
 
@@ -106,6 +107,8 @@ namespace FingerReader
 					while(fingerPress == 0 && t>=0);
 					
 					DeviceManager.MXLampOnOff(1,false);
+					if (fingerPress == 0)
+						throw new FigerPrintDeviceException("No se detectó un dedo en el lector de huellas digitales.");
 
 					ret = DeviceManager.MXReadFingerFromSensor(ref FingerBuf[0,0]);
 					if (ret !=1)
@@ -114,7 +117,7 @@ namespace FingerReader
 					if (ret == 1)
 					{
 						//保存指纹图像并提取指纹特征
-						ret = DeviceManager.MXSaveFingerToFile(ref FingerBuf[0,0],"c:\\test.bmp");
+						ret = DeviceManager.MXSaveFingerToFile(ref FingerBuf[0,0],Path.Combine(Path.GetTempPath(), "test.bmp"));
 						if (ret != 1)
 							throw new FigerPrintDeviceException("Ocurrió un error al guardar la huella digital.");
 						ret = DeviceManager.MXExtract(ref FingerBuf[0,0],ref FeatureBuf[0]);

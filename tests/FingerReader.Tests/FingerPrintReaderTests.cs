@@ -55,10 +55,11 @@ namespace FingerReader.Tests
 		[Fact]
 		public void ReadFingerFromDevice15TimesReadsAndSaves()
 		{
-			File.Delete("c:\\test.bmp");
+			string image = Path.Combine(Path.GetTempPath(), "test.bmp");
+			File.Delete(image);
 			PutFinger(1);
 			Assert.Equal(256, FingerPrintReader.ReadFingerFromDevice15Times().Length);
-			Assert.Equal(1078 + 256 * 304, new FileInfo("c:\\test.bmp").Length);
+			Assert.Equal(1078 + 256 * 304, new FileInfo(image).Length);
 			File.Delete(sensor);
 			Assert.Throws<FigerPrintDeviceException>(() => FingerPrintReader.ReadFingerFromDevice15Times());
 		}
