@@ -82,7 +82,7 @@ namespace FingerReader
 		// 从硬盘文件中读取指纹数据。
 		///</summary> 
 		[DllImport("MXOTDLL.dll")]
-		public static extern int MXLoadFingerFromFile(string strFingerName, ref byte FeatureBuf);
+		public static extern int MXLoadFingerFromFile(string strFingerName, ref byte FingerBuf);
 
 		///<summary>
 		// 提取指纹特征进行比对
